@@ -1,0 +1,110 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityScript.Lang;
+using Boo.Lang;
+
+[System.Serializable]
+public class item {
+	public string name = "item";
+	public int price = 10;
+	public item(object _name, object _price){
+		this.name = (string)_name;
+		this.price = (int)_price;
+	}
+}
+
+[System.Serializable]
+public class shop : MonoBehaviour {
+	
+	public static Array items;
+	
+	public virtual void Start(){
+		items = new Array();
+		items.Add(new item("forest",10));
+		items.Add(new item("city",20));
+		items.Add(new item("lab",30));
+		items.Add(new item("space",200));
+	}
+	
+	public static void buyItem(string name){
+		item buyItem = null;
+		foreach(item i in items){
+			if(i.name == name){
+				buyItem = i;
+			}
+		}
+		if(@global.tech >= buyItem.price){
+			if(name != "space"){
+				var field = planet.randomLot();
+				if(field != null){
+					
+					var a = model.createObject(buyItem.name);
+					a.name = name;
+					a.transform.SetParent((Transform)field,false);
+					
+					var rand = Random.Range(0,360);
+					Vector3 rot = a.transform.localEulerAngles;
+					rot.y = rand;
+					a.transform.localEulerAngles = rot;
+					
+					a.gameObject.AddComponent(typeof(structure));
+					a.gameObject.AddComponent(typeof(cakeslice.Outline));
+					
+					
+					var y = 5;
+					Vector3 pos = a.transform.localPosition;
+					pos.y = y;
+					a.transform.localPosition = pos;
+					iTween.MoveTo(a.gameObject,new Hash(){
+						{"position", new Vector3(0,0,0)},
+						{"islocal", true},
+						{"easetype", "easeOutBounce"},
+						{"time", 2f},
+						{"ignoretimescale", true}
+					});
+					
+					@global.tech -= buyItem.price;
+					
+					_sound.playSound("Audio/purchase",new Hash(){
+						{"pitchOffset",true},
+						{"volume",0.5f}
+					});
+				} else {
+					dialog("error","not enough room to build");
+					_sound.playSound("Audio/error",new Hash(){
+						{"pitchOffset",true},
+						{"volume",0.5f}
+					});
+				}
+			} else if(spacerace.current < spacerace.total){
+				spacerace.current++;
+				@global.tech -= buyItem.price;
+				
+				_sound.playSound("Audio/purchase",new Hash(){
+					{"pitchOffset",true},
+					{"volume",0.5f}
+				});
+			}
+		} else {
+			dialog("error","not enough tech");
+			_sound.playSound("Audio/error",new Hash(){
+				{"pitchOffset",true},
+				{"volume",0.5f}
+			});
+		}
+	}
+	
+	public static void dialog(string prefab, string txt){
+		foreach(Transform t in GameObject.Find("ui").transform){
+			if(t.name == "dialog") Destroy(t.gameObject);
+		}
+		GameObject dialog = (GameObject)Instantiate(Resources.Load("Prefabs/" + prefab), new Vector3(0,0,0), Quaternion.identity);
+		dialog.name = "dialog";
+		dialog.GetComponent<Text>().text = txt;
+		dialog.transform.SetParent(GameObject.Find("ui").transform,false);
+		Vector3 pos = dialog.transform.localPosition;
+		pos.y = -200;
+		dialog.transform.localPosition = pos;
+	}
+	
+}

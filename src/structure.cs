@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class structure : MonoBehaviour {
+	
+	public int timer;
+	
+}

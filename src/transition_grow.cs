@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class transition_grow : MonoBehaviour
+{
+	public Vector3 scale;
+	public float time = 1;
+	Vector3 initialScale;
+
+	public transition_grow()
+	{
+		scale = new Vector3(1, 1, 1);
+		time = 1;
+	}
+	public virtual void Start()
+	{
+		initialScale = transform.localScale;
+		transform.localScale = scale;
+
+		iTween.ScaleTo(gameObject, new Hashtable
+		{
+			{ "scale", initialScale },
+			{ "time", time },
+			{ "easetype", "easeOutBack" }
+		});
+	}
+
+	public virtual void Update()
+	{
+	}
+}
