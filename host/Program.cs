@@ -51,8 +51,8 @@ public static class Program
 		Engine.Frame();
 		for (int i = 0; i < wait && !Application.quit; i++)
 		{
-			Input.Set(keys.Take(0), 0, 0);
-			InputDevice.Set(controls.Take(0));
+			Input.Set(new string[0], 0, 0);
+			InputDevice.Set(new InputControlType[0]);
 			EventSystem.current.pointerOverUI = false;
 			Engine.Frame();
 		}

@@ -43,8 +43,8 @@ public static class Scenes
 	static void MainScene()
 	{
 		GameObject cameraHolder = Make("cameraHolder"), halo = Make("halo"), camera = Make("Main Camera", cameraHolder, 0, 0, -10);
-		Make("sun", null, 0, 0, 50).AddComponent<rotate>();
-		GameObject particles = Make("particles"), planetObject = Make("planet");
+		GameObject sun = Make("sun", null, 0, 0, 50), particles = Make("particles"), planetObject = Make("planet");
+		sun.AddComponent<rotate>();
 		camera.AddComponent<Camera>();
 		camera.AddComponent<look>().target = planetObject.transform;
 		orbit o = cameraHolder.AddComponent<orbit>();
@@ -79,7 +79,7 @@ public static class Scenes
 		race.txt = Label("progress", ui, "");
 		g.cursor = Make("cursor");
 		g.cursor.AddComponent<RawImage>();
-		g.sun = GameObject.Find("sun");
+		g.sun = sun;
 		g.meteors = meteors;
 		g.particles = particles;
 	}
