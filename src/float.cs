@@ -4,16 +4,11 @@ using System.Collections;
 [System.Serializable]
 public class @float : MonoBehaviour
 {
-	public float power;
+	public float power = 2;
 	public float time = 1;
 	Vector3 startPosition;
 	Vector3 endPosition;
 
-	public @float()
-	{
-		power = 2;
-		time = 1;
-	}
 	public virtual void Start()
 	{
 		startPosition = gameObject.transform.position;

@@ -23,7 +23,6 @@ public class PlayerActions : PlayerActionSet
 	public PlayerAction Pause;
 
     public PlayerActions()
-        : base()
     {
         RotateLeft = CreatePlayerAction("RotateLeft");
         RotateRight = CreatePlayerAction("RotateRight");

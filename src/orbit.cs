@@ -9,10 +9,6 @@ public class orbit : MonoBehaviour
 	private float speedY;
 	public GameObject halo;
 
-	public orbit()
-	{
-		speed = 1000;
-	}
 	public virtual void Update()
 	{
 		if (@global.gameStarted && Input.GetMouseButton(1))

@@ -4,15 +4,10 @@ using System.Collections;
 [System.Serializable]
 public class transition_grow : MonoBehaviour
 {
-	public Vector3 scale;
+	public Vector3 scale = Vector3.one;
 	public float time = 1;
 	Vector3 initialScale;
 
-	public transition_grow()
-	{
-		scale = new Vector3(1, 1, 1);
-		time = 1;
-	}
 	public virtual void Start()
 	{
 		initialScale = transform.localScale;

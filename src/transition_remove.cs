@@ -5,10 +5,6 @@ public class transition_remove : MonoBehaviour
 {
 	public float time = 1;
 
-	public transition_remove()
-	{
-		time = 1;
-	}
 	public virtual void Start()
 	{
 		Destroy(gameObject, time);
