@@ -178,7 +178,7 @@ public class @global : MonoBehaviour
 							techObject.name = "techGet";
 							techObject.transform.SetParent(ui.transform, false);
 							techObject.GetComponent<tech_code>().target = structure;
-							techObject.GetComponent<tech_code>().g = value;
+							techObject.GetComponent<tech_code>().value = value;
 						}
 					}
 

@@ -30,38 +30,36 @@ public class planet : MonoBehaviour {
 			Vector3 p2 = vertices[triangles[i+2]];
 			Vector3 avg = (p0+p1+p2) / 3f;
 			
-			GameObject g = new GameObject();
-			g.transform.SetParent(lots.transform,false);
-			g.transform.position = avg;
-			g.transform.up = -(core-g.transform.position);
-			g.name = "lot_" + triangleCount;
+			GameObject lot = new GameObject();
+			lot.transform.SetParent(lots.transform,false);
+			lot.transform.position = avg;
+			lot.transform.up = -(core-lot.transform.position);
+			lot.name = "lot_" + triangleCount;
 			triangleCount++;
 		}
 		
 		randomLot();
 		
 		for(i = 0; i < 3; i++){
-			var t_lot = planet.randomLot();
-			var t_ = model.createObject("city");
-			t_.name = "city";
-			t_.transform.SetParent((Transform)t_lot,false);
-			var t_rand = Random.Range(0,360);
-			Vector3 t_rot = t_.transform.localEulerAngles;
-			t_rot.y = t_rand;
-			t_.transform.localEulerAngles = t_rot;
-			t_.gameObject.AddComponent(typeof(structure));
+			var lot = planet.randomLot();
+			var city = model.createObject("city");
+			city.name = "city";
+			city.transform.SetParent((Transform)lot,false);
+			Vector3 angles = city.transform.localEulerAngles;
+			angles.y = Random.Range(0,360);
+			city.transform.localEulerAngles = angles;
+			city.gameObject.AddComponent(typeof(structure));
 		}
 		
 		for(i = 0; i < 5; i++){
-			var f_lot = planet.randomLot();
-			var f_ = model.createObject("forest");
-			f_.name = "forest";
-			f_.transform.SetParent((Transform)f_lot,false);
-			var f_rand = Random.Range(0,360);
-			Vector3 f_rot = f_.transform.localEulerAngles;
-			f_rot.y = f_rand;
-			f_.transform.localEulerAngles = f_rot;
-			f_.gameObject.AddComponent(typeof(structure));
+			var lot = planet.randomLot();
+			var forest = model.createObject("forest");
+			forest.name = "forest";
+			forest.transform.SetParent((Transform)lot,false);
+			Vector3 angles = forest.transform.localEulerAngles;
+			angles.y = Random.Range(0,360);
+			forest.transform.localEulerAngles = angles;
+			forest.gameObject.AddComponent(typeof(structure));
 		}
 	}
 	
@@ -100,13 +98,13 @@ public class planet : MonoBehaviour {
 	}
 	
 	public static object randomLot(){
-		var avaliblePot = new Array();
+		var availableLots = new Array();
 		for(int lot = 0; lot < lots.transform.childCount; lot++){
 			if(lots.transform.GetChild(lot).transform.childCount == 0){
-				avaliblePot.Add(lots.transform.GetChild(lot).transform);
+				availableLots.Add(lots.transform.GetChild(lot).transform);
 			}
 		}
-		return avaliblePot.length > 0 ? avaliblePot[Random.Range(0,avaliblePot.length)] : null;
+		return availableLots.length > 0 ? availableLots[Random.Range(0,availableLots.length)] : null;
 	}
 	
 }

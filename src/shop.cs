@@ -27,35 +27,33 @@ public class shop : MonoBehaviour {
 	}
 	
 	public static void buyItem(string name){
-		item buyItem = null;
+		item selectedItem = null;
 		foreach(item i in items){
 			if(i.name == name){
-				buyItem = i;
+				selectedItem = i;
 			}
 		}
-		if(@global.tech >= buyItem.price){
+		if(@global.tech >= selectedItem.price){
 			if(name != "space"){
-				var field = planet.randomLot();
-				if(field != null){
+				var lot = planet.randomLot();
+				if(lot != null){
 					
-					var a = model.createObject(buyItem.name);
-					a.name = name;
-					a.transform.SetParent((Transform)field,false);
+					var newStructure = model.createObject(selectedItem.name);
+					newStructure.name = name;
+					newStructure.transform.SetParent((Transform)lot,false);
 					
-					var rand = Random.Range(0,360);
-					Vector3 rot = a.transform.localEulerAngles;
-					rot.y = rand;
-					a.transform.localEulerAngles = rot;
+					Vector3 rot = newStructure.transform.localEulerAngles;
+					rot.y = Random.Range(0,360);
+					newStructure.transform.localEulerAngles = rot;
 					
-					a.gameObject.AddComponent(typeof(structure));
-					a.gameObject.AddComponent(typeof(cakeslice.Outline));
+					newStructure.gameObject.AddComponent(typeof(structure));
+					newStructure.gameObject.AddComponent(typeof(cakeslice.Outline));
 					
 					
-					var y = 5;
-					Vector3 pos = a.transform.localPosition;
-					pos.y = y;
-					a.transform.localPosition = pos;
-					iTween.MoveTo(a.gameObject,new Hash(){
+					Vector3 pos = newStructure.transform.localPosition;
+					pos.y = 5;
+					newStructure.transform.localPosition = pos;
+					iTween.MoveTo(newStructure.gameObject,new Hash(){
 						{"position", new Vector3(0,0,0)},
 						{"islocal", true},
 						{"easetype", "easeOutBounce"},
@@ -63,7 +61,7 @@ public class shop : MonoBehaviour {
 						{"ignoretimescale", true}
 					});
 					
-					@global.tech -= buyItem.price;
+					@global.tech -= selectedItem.price;
 					
 					_sound.playSound("Audio/purchase",new Hash(){
 						{"pitchOffset",true},
@@ -78,7 +76,7 @@ public class shop : MonoBehaviour {
 				}
 			} else if(spacerace.current < spacerace.total){
 				spacerace.current++;
-				@global.tech -= buyItem.price;
+				@global.tech -= selectedItem.price;
 				
 				_sound.playSound("Audio/purchase",new Hash(){
 					{"pitchOffset",true},

@@ -6,25 +6,24 @@ using UnityScript.Lang;
 public class shop_render : MonoBehaviour {
 	
 	public virtual void Update () {
-		foreach(Transform cop in transform){
-			Destroy(cop.gameObject);
+		foreach(Transform child in transform){
+			Destroy(child.gameObject);
 		}
 		foreach(item item in shop.items){
-			var a = (GameObject)Instantiate(Resources.Load("Prefabs/item"), new Vector3(0,0,0), Quaternion.identity);
-			a.transform.SetParent(transform);
-			a.name = "item";
-			a.GetComponent<RawImage>().texture = (Texture)Resources.Load("Textures/btn_" + item.name);
+			var itemObject = (GameObject)Instantiate(Resources.Load("Prefabs/item"), new Vector3(0,0,0), Quaternion.identity);
+			itemObject.transform.SetParent(transform);
+			itemObject.name = "item";
+			itemObject.GetComponent<RawImage>().texture = (Texture)Resources.Load("Textures/btn_" + item.name);
 			
-			Text price = a.transform.Find("price").GetComponent<Text>();
+			Text price = itemObject.transform.Find("price").GetComponent<Text>();
 			price.text = "" + item.price;
 			
 			if(@global.tech < item.price){
 				float opacity = 0.25f;
-				Color color = a.GetComponent<RawImage>().color;
+				Color color = itemObject.GetComponent<RawImage>().color;
 				color.a = opacity;
-				a.GetComponent<RawImage>().color = color;
+				itemObject.GetComponent<RawImage>().color = color;
 				
-				opacity = 0.25f;
 				color = price.color;
 				color.a = opacity;
 				price.color = color;
@@ -32,19 +31,18 @@ public class shop_render : MonoBehaviour {
 			
 			if(item.name == "space" && spacerace.current >= spacerace.total){
 				float opacity = 0.25f;
-				Color color = a.GetComponent<RawImage>().color;
+				Color color = itemObject.GetComponent<RawImage>().color;
 				color.a = opacity;
-				a.GetComponent<RawImage>().color = color;
+				itemObject.GetComponent<RawImage>().color = color;
 				
-				opacity = 0.25f;
 				color = price.color;
 				color.a = opacity;
 				price.color = color;
 			}
 			
-			a.GetComponent<purchase>().title = item.name;
+			itemObject.GetComponent<purchase>().title = item.name;
 			
-			var btn = a.transform.Find("btn");
+			var btn = itemObject.transform.Find("btn");
 			
 			if(item.name == "forest")
 				btn.GetComponent<RawImage>().texture = (Texture)Resources.Load("Textures/button.a");

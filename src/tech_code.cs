@@ -7,7 +7,7 @@ public class tech_code : MonoBehaviour
 {
 	public Transform target;
 	public GameObject content;
-	public int g;
+	public int value;
 	public int timer;
 	public int timerTarget;
 	public float offset;
@@ -21,7 +21,7 @@ public class tech_code : MonoBehaviour
 
 	public virtual void Update()
 	{
-		content.GetComponent<Text>().text = "+" + g;
+		content.GetComponent<Text>().text = "+" + value;
 		timer++;
 
 		if (timer == timerTarget)
@@ -50,7 +50,7 @@ public class tech_code : MonoBehaviour
 
 		if (timer == timerTarget * 2 + 30)
 		{
-			@global.tech = @global.tech + g;
+			@global.tech = @global.tech + value;
 			Destroy(gameObject);
 		}
 

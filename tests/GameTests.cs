@@ -130,7 +130,7 @@ public class GameTests
 	{
 		Play("click:easy");
 		Until(() => @global.wave == 1, 4000);
-		int reward = Rewards().Sum(r => r.g);
+		int reward = Rewards().Sum(r => r.value);
 		Assert.True(reward > 0);
 		Until(() => Play("").Contains("+"), 200);
 		Until(() => Rewards().Count == 0, 400);
@@ -149,7 +149,7 @@ public class GameTests
 		Play("");
 		var values = new Dictionary<string, int> { { "forest", forest }, { "city", city }, { "lab", lab } };
 		Assert.Equal(9, Rewards().Count);
-		Assert.All(Rewards(), r => Assert.Equal(values[r.target.name], r.g));
+		Assert.All(Rewards(), r => Assert.Equal(values[r.target.name], r.value));
 	}
 
 	[Fact]
