@@ -124,7 +124,7 @@ public class @global : MonoBehaviour
 
 			if (waving)
 			{
-				meteorTimer = meteorTimer + Time.deltaTime * 1;
+				meteorTimer = meteorTimer + Time.deltaTime;
 
 				if (meteorTimer >= meteorTarget)
 				{
@@ -145,9 +145,7 @@ public class @global : MonoBehaviour
 			}
 			else
 			{
-				int meteor = meteors.transform.childCount;
-
-				if (meteor == 0)
+				if (meteors.transform.childCount == 0)
 				{
 					GameObject lots = GameObject.Find("lots");
 
@@ -275,7 +273,7 @@ public class @global : MonoBehaviour
 
 	public static void shake(float amount)
 	{
-		Camera.main.fieldOfView = 75 + Random.Range(0 - amount, amount);
+		Camera.main.fieldOfView = 75 + Random.Range(-amount, amount);
 	}
 
 	public virtual void Tick()

@@ -62,7 +62,7 @@ public class meteor_code : MonoBehaviour
 			newObject.transform.rotation = model.transform.rotation;
 			newObject.transform.SetParent(GameObject.Find("planet").transform, true);
 			newObject.transform.GetComponent<meteor_collision>().landed = true;
-			newObject.transform.Find("particles").transform.gameObject.active = false;
+			newObject.transform.Find("particles").gameObject.active = false;
 			newObject.AddComponent(typeof(transition_remove));
 			newObject.transform.GetComponent<transition_remove>().time = 5;
 			Destroy(gameObject);

@@ -5,19 +5,14 @@ public class model : MonoBehaviour
 {
 	public static Transform createObject(string @object)
 	{
-		int random;
-
 		if (@object.Contains(","))
 		{
 			@object = @object.Replace(" ", string.Empty);
 			string[] splitObject = @object.Split(',');
-			random = Random.Range(0, splitObject.Length);
-			@object = splitObject[random];
+			@object = splitObject[Random.Range(0, splitObject.Length)];
 		}
 
 		GameObject structure = (GameObject)Resources.Load("Models/structures");
-		Transform target = Instantiate(structure.transform.Find(@object), new Vector3(0, 0, 0), Quaternion.identity);
-
-		return target;
+		return Instantiate(structure.transform.Find(@object), new Vector3(0, 0, 0), Quaternion.identity);
 	}
 }

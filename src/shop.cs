@@ -7,9 +7,9 @@ using Boo.Lang;
 public class item {
 	public string name = "item";
 	public int price = 10;
-	public item(object _name, object _price){
-		this.name = (string)_name;
-		this.price = (int)_price;
+	public item(string name, int price){
+		this.name = name;
+		this.price = price;
 	}
 }
 
